@@ -1,6 +1,5 @@
 namespace ProConOS_eCLR
 {
-   using System;
    using System.Iec61131Lib;
 
    [PROGRAM]
@@ -167,7 +166,7 @@ namespace ProConOS_eCLR
          this.RESET_CYKL_P.PT = 50u;
          this.RESET_CYKL_P.__Process();
          this.CYKLER_DISK_PACKN.RESET = this.RESET_CYKL_P.Q;
-         this.CYKLER_DISK_PACKN.PV = (Int16) 5;
+         this.CYKLER_DISK_PACKN.PV = 5;
          this.CYKLER_DISK_PACKN.__Process();
          ResGlobalVars.CYKLER = this.CYKLER_DISK_PACKN.CV;
          ResGlobalVars.DISK_CYKL_PACK_DONE = this.CYKLER_DISK_PACKN.QU;
