@@ -3,7 +3,7 @@ namespace ProConOS_eCLR
    using System.Iec61131Lib;
 
    [PROGRAM]
-   public  class DiskPackingProgram
+   public class DiskPackingProgram
    {
       [FUNCTION_BLOCK]
       public TON DISK_STEG2_TON_1;
@@ -69,7 +69,7 @@ namespace ProConOS_eCLR
       }
       public unsafe void __Process()
       {
-         this.__temp_1 =ResGlobalVars.DISK_START & !ResGlobalVars.AUTO &!ResGlobalVars.DISK_STEG_STARTAT;
+         this.__temp_1 = ResGlobalVars.DISK_START & !ResGlobalVars.AUTO & !ResGlobalVars.DISK_STEG_STARTAT;
          if (this.__temp_1) {
             ResGlobalVars.DISK_STEG_STARTAT = true;
          }
@@ -156,7 +156,7 @@ namespace ProConOS_eCLR
             ResGlobalVars.DISK_STEG_9 = true;
          }
          this.LIFT_FILLING.IN = ResGlobalVars.DISK_STEG_9;
-         this.LIFT_FILLING.PT =  ResGlobalVars.__R->HMI_TIME_FILL_UP;
+         this.LIFT_FILLING.PT = ResGlobalVars.__R->HMI_TIME_FILL_UP;
          this.LIFT_FILLING.__Process();
          if (this.LIFT_FILLING.Q) {
             ResGlobalVars.DISK_STEG_9 = false;
@@ -177,7 +177,7 @@ namespace ProConOS_eCLR
          if (this.__temp_9) {
             ResGlobalVars.DISK_STEG_9 = false;
          }
-         ResGlobalVars.STOP_DISK_PACKN =! ResGlobalVars.HMI_PACKNINGSDISK_START;
+         ResGlobalVars.STOP_DISK_PACKN = !ResGlobalVars.HMI_PACKNINGSDISK_START;
       }
    }
 }
